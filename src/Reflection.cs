@@ -28,7 +28,7 @@ public class Reflection : MonoBehaviour
         }
 
 
-        Vector3 reflected = (normalized + 2 * normal) * intensity;
+        Vector3 reflected = (normalized - 2 * Vector3.Dot(normalized, normal) * normal) * intensity;
         other.GetComponent<LightMove>().Speed = reflected;
     }
 }

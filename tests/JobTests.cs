@@ -95,6 +95,17 @@ public class JobTests
     }
 
     [Fact]
+    public void MirrorBouncesAtEqualAngleKeepingSpeedFromEitherSide()
+    {
+        var front = Ball(6, -7, new Vector3(0.3f, 0, 0), Color.white);
+        var back = Ball(10, -7, new Vector3(-0.3f, 0, 0), Color.white);
+        Run(10);
+        Near(new Vector3(0, 0, 0.3f), front.Speed);
+        Assert.Equal(8 - 0.1f * Mathf.Sqrt(2) - 0.01f, front.transform.position.x, 3);
+        Near(new Vector3(0, 0, -0.3f), back.Speed);
+    }
+
+    [Fact]
     public void DiffuseWallScattersDimmedBallsOnTheHitSideAndTooDimBallsNone()
     {
         var before = Balls().Append(Ball(-6, -7, new Vector3(-0.3f, 0, 0), Color.white)).Append(Ball(-10, -7, new Vector3(0.3f, 0, 0), Color.white));
