@@ -1,4 +1,3 @@
-// The start: the host's part. Builds scene 0 on the stand-in engine, feeds mouse and buttons, prints the HUD.
 using System;
 using TMPro;
 using UnityEngine;
@@ -8,7 +7,7 @@ public static class Program
 {
     public static Database database;
 
-    static T Surface<T>(float x, float z, float yaw, float width, int layer) where T : MonoBehaviour, new()
+    public static T Surface<T>(float x, float z, float yaw, float width, int layer) where T : MonoBehaviour, new()
     {
         var surface = new GameObject { layer = layer };
         surface.transform.position = new Vector3(x, 0, z);

@@ -30,13 +30,12 @@ public class Refract : MonoBehaviour
         }
 
         // The incidence cosine is squared here, so the normal flip above does not change it.
-        var sinTheta1 = Mathf.Sqrt(1-cosTheta1*cosTheta1);//入射角
+        var sinTheta1 = Mathf.Sqrt(Mathf.Max(0, 1-cosTheta1*cosTheta1));//入射角
         var sinTheta2 = sinTheta1/refract_index;//折射角
         var theta1 = Mathf.Asin(sinTheta1);
         var theta2 = Mathf.Asin(sinTheta2);//折射角与入射角的关系
-        // Cross y divided by the cross magnitude gives ±1, which picks the turn direction. The
-        // angle theta1 minus theta2 is converted to degrees.
-        var refracted = Quaternion.Euler(0, Vector3.Cross(normal, normalized).y / Vector3.Cross(normal, normalized).magnitude * (theta1 - theta2) * 180 / Mathf.PI, 0) * normalized;
+        // The sign of cross y picks the turn direction. The angle theta1 minus theta2 is converted to degrees.
+        var refracted = Quaternion.Euler(0, Mathf.Sign(Vector3.Cross(normal, normalized).y) * (theta1 - theta2) * 180 / Mathf.PI, 0) * normalized;
         
         //折射公式
         lightMove.Speed = refracted * intensity;

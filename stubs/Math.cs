@@ -84,6 +84,8 @@ public static class Mathf
     public const float PI = MathF.PI;
     public static float Sqrt(float f) => MathF.Sqrt(f);
     public static float Asin(float f) => MathF.Asin(f);
+    public static float Sign(float f) => f >= 0 ? 1 : -1;
+    public static float Max(float a, float b) => MathF.Max(a, b);
 }
 
 public static class Random

@@ -89,7 +89,11 @@ public class JobTests
     public void RefractingSurfaceBendsBallBySnellsLawKeepingSpeed()
     {
         var ball = Ball(-5, -0.5f, 0.3f * new Vector3(0.5f, 0, Mathf.Sqrt(0.75f)), Color.white);
+        var tilted = Program.Surface<Refract>(5, 0, 4, 4, 10);
+        tilted.refract_index = 1.5f;
+        var straight = Ball(5, -0.5f, 0.3f * tilted.transform.forward, Color.white);
         Run(3);
+        Near(0.3f * tilted.transform.forward, straight.Speed);
         var angle = Mathf.Asin(0.5f / 1.5f);
         Near(0.3f * new Vector3(System.MathF.Sin(angle), 0, System.MathF.Cos(angle)), ball.Speed);
     }
