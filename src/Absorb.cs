@@ -19,7 +19,7 @@ public class Absorb : MonoBehaviour
         database.SendMessage("addscore", (int)(lightMove.LightColor.r * 100));
         
         //颜色变化
-        color = Color.Lerp(color, Color.white, (float)database.totalscore / (float)database.targetScore);
+        color = Color.Lerp(color, Color.white, (float)database.totalscore / database.targetScore);
 
         // The tint drifts toward white as total score nears the target score.
         GetComponent<MeshRenderer>().material.SetColor("_TintColor", color);
