@@ -8,9 +8,9 @@ public class Database : MonoBehaviour
     public TextMeshProUGUI scoreText, ballText, targetText;
     public GameObject FailUI, WinUI;
     public bool isfailed=false, isWin=false;
-    public void addscore(int temp)
+    public void addscore(int score)
     {
-        totalscore += temp;
+        totalscore += score;
     }
 
     public void decreaseNumber()
